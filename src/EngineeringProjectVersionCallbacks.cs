@@ -1,0 +1,33 @@
+using JaldeMex.ProductManager.Common.Components;
+using JaldeMex.ProductManager.Common.EngineeringProjectVersion;
+
+namespace JaldeMex.Programming.Facade
+{
+    public class EngineeringProjectVersionCallbacks : IEngineeringProjectVersionCallbacks
+    {
+        /// <summary>
+        /// The facade argument is not kept.
+        /// </summary>
+        public EngineeringProjectVersionCallbacks(IComponentFacade componentFacade)
+        {
+        }
+
+        public CompatibilityResult DetermineToolCompatibility(string name, IToolInformation toolInformation, out string message)
+        {
+            message = null;
+            // Every tool is reported as incompatible, with a null message.
+            return CompatibilityResult.Incompatible;
+        }
+
+        #region IEngineeringProjectVersionCallbacks Members
+
+
+        public string GetAdditionalToolEngineeringProjectVersionData()
+        {
+            // No extra version data is added.
+            return "";
+        }
+
+        #endregion
+    }
+}
