@@ -15,8 +15,8 @@ namespace JaldeMex.Programming.Facade
         public CompatibilityResult DetermineToolCompatibility(string name, IToolInformation toolInformation, out string message)
         {
             message = null;
-            // Every tool is reported as incompatible, with a null message.
-            return CompatibilityResult.Incompatible;
+            // This tool adds no version data of its own, so no tool is refused.
+            return CompatibilityResult.Compatible;
         }
 
         #region IEngineeringProjectVersionCallbacks Members

@@ -82,9 +82,9 @@ namespace JaldeMex.Programming.Facade
                     this.splashProgress1.Maximum = e.Total;
                 }
 
-                // Value is set only while Current < Total, so it never exceeds Maximum. Current 50
-                // of Total 50 is skipped, and the bar keeps its previous value.
-                if (e.Current >= 0 && e.Current < e.Total)
+                // Value is set only while Current <= Total, so it never exceeds Maximum. Current 50
+                // of Total 50 fills the bar.
+                if (e.Current >= 0 && e.Current <= e.Total)
                 {
                     this.splashProgress1.Value = e.Current;
                 }

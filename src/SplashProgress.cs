@@ -40,6 +40,8 @@ namespace JaldeMex.Programming.Facade
         /// <param name="e"></param>
         protected override void OnResize(System.EventArgs e)
         {
+            base.OnResize(e);
+
             // Property setters and resize may run off the UI thread during startup, so repainting
             // is marshalled through Invoke when needed.
             if (this.InvokeRequired)

@@ -149,12 +149,15 @@ namespace JaldeMex.Programming.Facade
                 versionInfoAdd = String.Format("{0} [DEBUG MODE ACTIVATED]", versionInfoAdd);
             }
 
-            WindowsPrincipal pricipal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
-            // The administrator marker is added only on Windows versions with major number 6 or
-            // higher.
-            if (Environment.OSVersion.Version.Major >= 6 && pricipal.IsInRole(WindowsBuiltInRole.Administrator))
+            using (WindowsIdentity identity = WindowsIdentity.GetCurrent())
             {
-                versionInfoAdd = String.Format("{0} (Administrator)", versionInfoAdd);
+                WindowsPrincipal pricipal = new WindowsPrincipal(identity);
+                // The administrator marker is added only on Windows versions with major number 6 or
+                // higher.
+                if (Environment.OSVersion.Version.Major >= 6 && pricipal.IsInRole(WindowsBuiltInRole.Administrator))
+                {
+                    versionInfoAdd = String.Format("{0} (Administrator)", versionInfoAdd);
+                }
             }
 
             if (!string.IsNullOrEmpty(releaseNotesTitleWithNewline))

@@ -55,11 +55,11 @@ namespace Tests
         }
 
         [Fact]
-        public void VersionCallbacksReportIncompatibleWithoutExtraData()
+        public void VersionCallbacksReportCompatibleWithoutExtraData()
         {
             IEngineeringProjectVersionCallbacks callbacks = Host.StartComponent(true).EngineeringProjectVersionCallbacks;
             string message;
-            Assert.Equal(CompatibilityResult.Incompatible, callbacks.DetermineToolCompatibility("Other Tool", null, out message));
+            Assert.Equal(CompatibilityResult.Compatible, callbacks.DetermineToolCompatibility("Other Tool", null, out message));
             Assert.Null(message);
             Assert.Equal("", callbacks.GetAdditionalToolEngineeringProjectVersionData());
         }

@@ -48,7 +48,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SplashHidesBarWithoutCountsAndSetsValueOnlyBelowTotal()
+        public void SplashHidesBarWithoutCountsAndSetsValueUpToTotal()
         {
             using (var form = new Form())
             {
@@ -58,7 +58,7 @@ namespace Tests
                 Progress.SetProgress("Step", 3, 10);
                 Progress.SetProgress("Last", 10, 10);
                 Assert.True(bar.Visible);
-                Assert.Equal(3, bar.Value);
+                Assert.Equal(10, bar.Value);
 
                 Progress.SetProgress("Busy");
                 Assert.False(bar.Visible);
