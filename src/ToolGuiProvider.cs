@@ -33,7 +33,7 @@ namespace JaldeMex.Programming.Facade
         /// Registered as an idle handler. It returns true only when the frame's private context
         /// menu flag exists and is false; if the field cannot be found it returns false.
         /// </summary>
-        private bool IsContextMenuDisplayed()
+        private bool IsContextMenuNotDisplayed()
         {
             try
             {
@@ -83,7 +83,7 @@ namespace JaldeMex.Programming.Facade
             Form mainForm = CoDeSysFrameForm;
 
             #region Load instances configurations
-            ProductManagerInstances.ProductManager.HandleOnIdleEvents.Add(IsContextMenuDisplayed);
+            ProductManagerInstances.ProductManager.HandleOnIdleEvents.Add(IsContextMenuNotDisplayed);
 
             #endregion
 
@@ -141,7 +141,7 @@ namespace JaldeMex.Programming.Facade
             }
 
             string informationalVersion = ProductManagerInstances.ProductManager.EngineeringProjectVersionInformation.InformationalProductVersion;
-            string releaseNotesTitleWithNewline = ProductManagerInstances.ProductManager.EngineeringProjectVersionInformation.PrototypeLabel;
+            string prototypeLabel = ProductManagerInstances.ProductManager.EngineeringProjectVersionInformation.PrototypeLabel;
             string versionInfoAdd = String.Format(" - {0}", informationalVersion);
 
             if (ProductManagerInstances.ProductManager.ShowDebugGui)
@@ -151,19 +151,19 @@ namespace JaldeMex.Programming.Facade
 
             using (WindowsIdentity identity = WindowsIdentity.GetCurrent())
             {
-                WindowsPrincipal pricipal = new WindowsPrincipal(identity);
+                WindowsPrincipal principal = new WindowsPrincipal(identity);
                 // The administrator marker is added only on Windows versions with major number 6 or
                 // higher.
-                if (Environment.OSVersion.Version.Major >= 6 && pricipal.IsInRole(WindowsBuiltInRole.Administrator))
+                if (Environment.OSVersion.Version.Major >= 6 && principal.IsInRole(WindowsBuiltInRole.Administrator))
                 {
                     versionInfoAdd = String.Format("{0} (Administrator)", versionInfoAdd);
                 }
             }
 
-            if (!string.IsNullOrEmpty(releaseNotesTitleWithNewline))
+            if (!string.IsNullOrEmpty(prototypeLabel))
             {
                 // Example result: " - 1.2 [DEBUG MODE ACTIVATED] (Administrator) - Label".
-                versionInfoAdd = String.Format("{0} - {1}", versionInfoAdd, releaseNotesTitleWithNewline);  //the versionInfoAdd have to be directly after engine version string
+                versionInfoAdd = String.Format("{0} - {1}", versionInfoAdd, prototypeLabel);  //the versionInfoAdd have to be directly after engine version string
             }
 
             ignoreCall = true;
@@ -185,7 +185,7 @@ namespace JaldeMex.Programming.Facade
 
         void ObjectMgr_ProjectSaved(object sender, _3S.CoDeSys.Core.Objects.ProjectSavedEventArgs e)
         {
-            IProject pj = APEnvironment.Engine.Projects.GetProjectByHandle(e.ProjectHandle);
+            APEnvironment.Engine.Projects.GetProjectByHandle(e.ProjectHandle);
         }
 
         #region helper
