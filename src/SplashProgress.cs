@@ -190,9 +190,9 @@ namespace JaldeMex.Programming.Facade
                 Rectangle oldValueRect = ClientRectangle;
 
                 // Calculate the width of the new value and old value rectangles.
-                float floatWidth = (float)(val - min) / (float)(max - min != 0 ? max - min : 1);
+                float floatWidth = (float)(val - min) / (max - min != 0 ? max - min : 1);
                 newValueRect.Width = (int)(newValueRect.Width * floatWidth);
-                floatWidth = (float)(oldValue - min) / (float)(max - min != 0 ? max - min : 1);
+                floatWidth = (float)(oldValue - min) / (max - min != 0 ? max - min : 1);
                 oldValueRect.Width = (int)(oldValueRect.Width * floatWidth);
 
                 // Determine the rectangle we need to invalidate.
